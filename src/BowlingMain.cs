@@ -241,6 +241,7 @@ public class BowlingMain : MonoBehaviour {
             Ball1[i, 10] = gg.transform.Find("Ball2").transform.GetComponent<Text>();
             Ball2[i, 10] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
             Ball1[i, 11] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
+            Ball2[i, 11] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
             Score[i, 10] = gg.transform.Find("Score").transform.GetComponent<Text>();
             Score[i, 11] = gg.transform.Find("Score").transform.GetComponent<Text>();
 
@@ -248,7 +249,7 @@ public class BowlingMain : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// Clears the texts and the first 40 scoring slots. The bonus slots (40+) are not cleared here.
+	/// Clears the texts and every scoring slot, the tenth frame's bonus slots (40+) too.
 	/// </summary>
 	void resetScoreBoard()
 	{
@@ -272,7 +273,7 @@ public class BowlingMain : MonoBehaviour {
             TotalScore[i].text = "0";
         }
         //then reset scoring array
-		for (int a = 0; a < 10; a++) {
+		for (int a = 0; a < frameScore.Length / 4; a++) {
 			frameScore [(a * 4)] = 0;
 			frameScore [(a * 4) + 1] = 0;
 			frameScore [(a * 4) + 2] = 0;
@@ -596,9 +597,8 @@ public class BowlingMain : MonoBehaviour {
                 {
                     //so if it is not the end of the game  OR
                     //if it is the last frame but it was a strike on ball 1
-                    // OR if it is the last frame and it is the last ball of a spare
-                    // OR it is really late in the game and they got 2 strikes in a row THEN
-                    if (frameNumber < 10 || (frameNumber == 10 && frameScore[(9 * 4)] == 10) || (frameNumber == 10 && frameScore[(9 * 4)] + frameScore[(9 * 4) + 1] == 10 && frameball == 0) || (frameNumber == 11 && frameScore[(10 * 4)] == 10 && frameScore[(9 * 4)] == 10))
+                    // OR if it is the last frame and it is the last ball of a spare THEN
+                    if (frameNumber < 10 || (frameNumber == 10 && frameScore[(9 * 4)] == 10) || (frameNumber == 10 && frameScore[(9 * 4)] + frameScore[(9 * 4) + 1] == 10 && frameball == 0))
                     {
                         SetCamera(GameCurPlayMode.Play);
                         CurPlayState = GameCurPlayState.Ballready;
@@ -784,8 +784,7 @@ public class BowlingMain : MonoBehaviour {
 				});
 			});
 			
-			// Saving happens on entry to the score view. Leaving it through ChageGamePlayMode
-			// saves again.
+			// Saving happens on entry to the score view.
 			SaveData.Instance.AddUserToPlayerList (BowlingGlobals.CurPlayer,true);
 			CurMenuState = SubMenuState.MenuUpdate;
 			break;
@@ -803,7 +802,6 @@ public class BowlingMain : MonoBehaviour {
 			StartGameMenu ();
 			break;
 		case GameCurPlayMode.LookAtScore:
-			SaveData.Instance.AddUserToPlayerList (BowlingGlobals.CurPlayer, true);
 			StartGameMenu ();
 			break;
 		case GameCurPlayMode.NameInput:

@@ -15,10 +15,17 @@ public abstract class GameTest
 	{
 		Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 		PlayerPrefs.FilePath = Path.GetFullPath("prefs");
-		SaveData.Instance.GSD = new GameSavedData();
-		BowlingGlobals.CurPlayer = new PlayerData();
+		ForgetAllButPlayerPrefs();
 		Cardboard.SDK = new Cardboard();
 		Console.SetOut(Out);
+	}
+
+	// As a new start of the program: only what PlayerPrefs saved in its file is left.
+	protected static void ForgetAllButPlayerPrefs()
+	{
+		SaveData.Instance.GSD = new GameSavedData();
+		BowlingGlobals.CurPlayer = new PlayerData();
+		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
 	}
 
 	protected void Start()

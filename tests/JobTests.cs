@@ -148,8 +148,7 @@ public class JobTests : GameTest
 
 		Run("click LatterDown 0", "click LatterUp 1", "click LatterUp 2", "tilt", "wait 2");
 		Assert.True(On("MainMenuCanvas"));
-		SaveData.Instance.GSD = new GameSavedData();
-		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		ForgetAllButPlayerPrefs();
 		SaveData.Instance.LoadUserData();
 		Assert.Equal(" ~`b", SaveData.Instance.GSD.LastPlayerToPlay.name);
 		Assert.Equal(0, SaveData.Instance.GSD.Players[0].score);

@@ -1,24 +1,18 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 // The scripts keep static state (BowlingGlobals, SaveData.Instance, Cardboard.SDK): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class SaveDataTests
+public class SaveDataTests : GameTest
 {
 	[Fact]
 	public void TableKeepsRankAndComesBackFromPlayerPrefs()
 	{
-		PlayerPrefs.FilePath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "prefs");
-		SaveData.Instance.GSD = new GameSavedData();
 		SaveData.Instance.AddUserToPlayerList(new PlayerData { name = "Anna", score = 120 }, true);
 		SaveData.Instance.AddUserToPlayerList(new PlayerData { name = "Bert", score = 90 }, true);
 		SaveData.Instance.AddUserToPlayerList(new PlayerData { name = "Cleo", score = 100 }, true);
 
-		SaveData.Instance.GSD = new GameSavedData();
-		BowlingGlobals.CurPlayer = new PlayerData();
-		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+		ForgetAllButPlayerPrefs();
 		SaveData.Instance.LoadUserData();
 
 		PlayerData[] players = SaveData.Instance.GSD.Players;
