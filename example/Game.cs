@@ -115,13 +115,12 @@ public class Game
 		return g;
 	}
 
-	static Text[] Texts(Transform parent, params string[] names)
+	Text[] Texts(Transform parent, params string[] names)
 	{
 		Text[] texts = new Text[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			texts[i] = new GameObject(names[i], typeof(Text)).GetComponent<Text>();
-			texts[i].transform.SetParent(parent, false);
+			texts[i] = Make(names[i], parent, typeof(Text)).GetComponent<Text>();
 		}
 		return texts;
 	}
