@@ -665,9 +665,9 @@ public class BowlingMain : MonoBehaviour {
             if ((Ball.transform.localPosition.y < -2f && !CheckForPinMovement()) || BallReleaseTime > 9)
             {
                 int pinCount = GetPinCount();
-                // The pin count is the cumulative number down, because pins are only reset per
-                // frame. So the second ball's slot holds the total for the frame and ShowVFX reads
-                // it directly.
+                // The pin count is the number this ball knocked down, because BowlingPin.PinDown
+                // reports each pin once until it is reset. So the second ball's slot holds only its
+                // own pins and ShowVFX adds the two.
                 frameScore[(frameNumber * 4) + frameball] = pinCount;
 
                 this.Ball.SetActive(false);

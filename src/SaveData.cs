@@ -96,7 +96,7 @@ public class SaveData
 		MemoryStream memStream = new MemoryStream();
 		Debug.Log("SaveUserData2 " + memStream);
 		xmls.Serialize(memStream, GSD);
-		byte[] rawData = memStream.GetBuffer();
+		byte[] rawData = memStream.ToArray();
 
 		rawData = CompressionHelper.CompressBytes(rawData);
 		Debug.Log("SaveUserData3 ");

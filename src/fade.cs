@@ -26,6 +26,8 @@ public class fade : MonoBehaviour
 		// This holds the fade's duration. The lerp factor is elapsed over this, reaching 1 after
 		// TimeForFade seconds.
 		fadeSpeed = TimeForFade;
+		// A fade still running is stopped, so that only the newest one moves the colour and calls back.
+		StopAllCoroutines();
 		
 		callback = cb; // save pointer to function to use when finished.
 		// Resets the elapsed time so that each fade starts from zero.

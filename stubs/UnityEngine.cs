@@ -237,6 +237,11 @@ namespace UnityEngine
 			}
 		}
 
+		public void StopAllCoroutines()
+		{
+			Host.coroutines.RemoveAll(co => co.Key == this);
+		}
+
 		internal override void Begin()
 		{
 			Call("Start");
@@ -330,6 +335,10 @@ namespace UnityEngine
 			}
 			foreach (KeyValuePair<MonoBehaviour, IEnumerator> co in coroutines.ToArray())
 			{
+				if (!coroutines.Contains(co))
+				{
+					continue;
+				}
 				try
 				{
 					if (co.Key && co.Value.MoveNext())

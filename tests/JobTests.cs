@@ -193,6 +193,14 @@ public class JobTests : GameTest
 		Assert.Equal(0, image.color.a);
 		BowlingGlobals.BowlingMainScript.StartFade(true, 1f, () => calls++);
 		Assert.Equal(3, calls);
+
+		// Turning back before a fade ends: the newer fade takes over, ends and calls back.
+		BowlingGlobals.FadeScript.StartFade(false, 1f, () => calls += 10);
+		Run("wait 0.1");
+		BowlingGlobals.FadeScript.StartFade(true, 1f, () => calls++);
+		Run("wait 1.5");
+		Assert.Equal(4, calls);
+		Assert.Equal(0, image.color.a);
 	}
 
 	[Fact]
