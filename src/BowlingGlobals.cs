@@ -12,8 +12,8 @@ public static class BowlingGlobals
 	public static BowlingMain BowlingMainScript;
 	public static PinSweep PinSweepScript;
 	public static fade FadeScript;
-	public static InputName ins;
-	public static Leaderboard lbs;
+	public static InputName InputNameScript;
+	public static Leaderboard LeaderboardScript;
 
 	// True once a pin has played its sound in the current roll.
 	public static bool PinAudioPlayed;

@@ -741,8 +741,8 @@ public class BowlingMain : MonoBehaviour {
 					BowlingGlobals.FadeScript.StartFade (true, 1f, () => {
 					});
 				});
-				if (BowlingGlobals.ins != null) {
-					BowlingGlobals.ins.DisplayName ();
+				if (BowlingGlobals.InputNameScript != null) {
+					BowlingGlobals.InputNameScript.DisplayName ();
 				}
 			CurMenuState = SubMenuState.MenuUpdate;
 			break;
@@ -763,8 +763,8 @@ public class BowlingMain : MonoBehaviour {
 				});
 			});
 			
-			if (BowlingGlobals.lbs != null) {
-				BowlingGlobals.lbs.UpdateLeaders ();
+			if (BowlingGlobals.LeaderboardScript != null) {
+				BowlingGlobals.LeaderboardScript.UpdateLeaders ();
 			}
 			CurMenuState = SubMenuState.MenuUpdate;
 			break;

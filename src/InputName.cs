@@ -76,7 +76,7 @@ public class InputName : MonoBehaviour
 	void Start()
 	{
 		// Registers this component globally before the first draw.
-		BowlingGlobals.ins = gameObject.GetComponent<InputName>();
+		BowlingGlobals.InputNameScript = gameObject.GetComponent<InputName>();
 		DisplayName();
 	}
 	

@@ -17,7 +17,7 @@ public class Leaderboard : MonoBehaviour
 	{
 		// Loads the saved table first so that the rows show stored scores and not defaults.
 		SaveData.Instance.InitUserData();
-		BowlingGlobals.lbs = gameObject.GetComponent<Leaderboard>();
+		BowlingGlobals.LeaderboardScript = gameObject.GetComponent<Leaderboard>();
 
 		UpdateLeaders();
 	}
