@@ -9,7 +9,7 @@ public class fade : MonoBehaviour
 	MyFunc callback;	// Pointer to function
 
 
-	float fadeSpeed = 10.0f;
+	float fadeDuration = 10.0f;
 	public Image FadeImg;
 
 	float fadeTimePassed = 0;
@@ -23,9 +23,8 @@ public class fade : MonoBehaviour
 
 	public void StartFade(bool In, float TimeForFade, MyFunc cb)
 	{
-		// This holds the fade's duration. The lerp factor is elapsed over this, reaching 1 after
-		// TimeForFade seconds.
-		fadeSpeed = TimeForFade;
+		// The lerp factor is elapsed over this, reaching 1 after TimeForFade seconds.
+		fadeDuration = TimeForFade;
 		// A fade still running is stopped, so that only the newest one moves the colour and calls back.
 		StopAllCoroutines();
 		
@@ -50,7 +49,7 @@ public class fade : MonoBehaviour
 		while (FadeImg.color.a > 0.05f) 
 		{
 			fadeTimePassed += Time.deltaTime;
-			FadeImg.color = Color.Lerp(FadeImg.color, Color.clear, fadeTimePassed / fadeSpeed);
+			FadeImg.color = Color.Lerp(FadeImg.color, Color.clear, fadeTimePassed / fadeDuration);
 
 			yield return null;
 		}
@@ -69,7 +68,7 @@ public class fade : MonoBehaviour
 		while (FadeImg.color.a < 0.95f) 
 		{
 			fadeTimePassed += Time.deltaTime;
-			FadeImg.color = Color.Lerp(FadeImg.color, Color.black, fadeTimePassed / fadeSpeed);
+			FadeImg.color = Color.Lerp(FadeImg.color, Color.black, fadeTimePassed / fadeDuration);
 
 			yield return null;
 		}
