@@ -48,7 +48,7 @@ public class SaveData
 		GSD.LastPlayerToPlay.name = p.name;
 		GSD.LastPlayerToPlay.score = p.score;
 
-		string temp_Temp = p.name;
+		string temp_name = p.name;
 		int temp_score = p.score;
 
 		if (updateScores)
@@ -65,9 +65,9 @@ public class SaveData
 					 score = GSD.Players[i].score;
 
 					GSD.Players[i].score = temp_score;
-					GSD.Players[i].name = temp_Temp;
+					GSD.Players[i].name = temp_name;
 
-					temp_Temp = PlayerName;
+					temp_name = PlayerName;
 					temp_score = score;
 				}
 			}
@@ -116,9 +116,6 @@ public class SaveData
 		if (!string.IsNullOrEmpty(rawData))	// IF we got data
 		{
 			byte[] array = System.Convert.FromBase64String(rawData);
-
-			MemoryStream inData = new MemoryStream();
-			inData.Write(array, 0, array.Length);
 
 			Debug.Log("LoadUserData2 ");
 
