@@ -30,7 +30,7 @@ public class Leaderboard : MonoBehaviour
 	public void UpdateLeaders()
 	{
 		GameObject Background, LeaderGO;
-		string LeaderName = "Lader";
+		string LeaderName;
 
 		Background = gameObject.transform.Find("Background").gameObject;
 		for(int i=0;i<BowlingGlobals.MaxHiScorePlayers;i++)
