@@ -83,8 +83,8 @@ public class BowlingMain : MonoBehaviour {
     /// </summary>
     int[] frameScore = new int[60];
 
-    Vector3[] CamPosition = new Vector3[7];
-    Vector3[] CamRotation = new Vector3[7];
+    Vector3[] CamPosition = new Vector3[(int)GameCurPlayMode.MaxGameModes];
+    Vector3[] CamRotation = new Vector3[(int)GameCurPlayMode.MaxGameModes];
 
     public GameObject[] PlayerScore = new GameObject[4];
 	private string[] FrameNames = new string[] {
@@ -145,35 +145,35 @@ public class BowlingMain : MonoBehaviour {
                 int frameprev2 = frameScore[(frameNumber * 4) - 8];
                 if ( frameprev == 10 && frameprev2 == 10)
                 {
-                    vfx = Instantiate(Turkey) as GameObject;
+                    vfx = Instantiate(Turkey);
                     vfx.transform.SetParent(VFXCanvas.transform, false);
                 }
                 else
                 {
-                    vfx = Instantiate(Strike) as GameObject;
+                    vfx = Instantiate(Strike);
                     vfx.transform.SetParent(VFXCanvas.transform, false);
                 }
             }
             else
             {
-                vfx = Instantiate(Strike) as GameObject;
+                vfx = Instantiate(Strike);
                 vfx.transform.SetParent(VFXCanvas.transform, false);
             }
         }
         else if (frameball == 2 && scoreh == 10)
         {
-            vfx = Instantiate(Spare) as GameObject;
+            vfx = Instantiate(Spare);
             vfx.transform.SetParent(VFXCanvas.transform, false);
         }
         else if (frameball == 2)
         {
-            vfx = Instantiate(PinNumber) as GameObject;
+            vfx = Instantiate(PinNumber);
             vfx.transform.SetParent(VFXCanvas.transform, false);
             vfx.transform.Find("Text").GetComponent<Text>().text = frameScore[(frameNumber * 4) + 1].ToString();
         }
         else if (frameball == 1)
         {
-            vfx = Instantiate(PinNumber) as GameObject;
+            vfx = Instantiate(PinNumber);
             vfx.transform.SetParent(VFXCanvas.transform, false);
             vfx.transform.Find("Text").GetComponent<Text>().text = scoreh.ToString();
         }
