@@ -133,9 +133,9 @@ public class BowlingMain : MonoBehaviour {
     {
         // Pins from the first two balls of this frame. After one ball the second slot is still 0,
         // so this is just the first ball.
-        int scoreh = frameScore[frameNumber*4] + frameScore[(frameNumber*4) + 1];
+        int framePins = frameScore[frameNumber*4] + frameScore[(frameNumber*4) + 1];
         GameObject vfx=null;
-        if (frameball == 1 && scoreh == 10)
+        if (frameball == 1 && framePins == 10)
         {
             // A turkey needs two earlier frames, so frameNumber must be at least 2 to read index
             // -8 safely.
@@ -160,7 +160,7 @@ public class BowlingMain : MonoBehaviour {
                 vfx.transform.SetParent(VFXCanvas.transform, false);
             }
         }
-        else if (frameball == 2 && scoreh == 10)
+        else if (frameball == 2 && framePins == 10)
         {
             vfx = Instantiate(Spare);
             vfx.transform.SetParent(VFXCanvas.transform, false);
@@ -175,7 +175,7 @@ public class BowlingMain : MonoBehaviour {
         {
             vfx = Instantiate(PinNumber);
             vfx.transform.SetParent(VFXCanvas.transform, false);
-            vfx.transform.Find("Text").GetComponent<Text>().text = scoreh.ToString();
+            vfx.transform.Find("Text").GetComponent<Text>().text = framePins.ToString();
         }
 
         if (vfx != null)
@@ -184,7 +184,7 @@ public class BowlingMain : MonoBehaviour {
             {
                 // Only an open first ball (fewer than 10 pins) continues the same frame. Every
                 // other case moves on to a new frame.
-                if (frameball == 1 && scoreh < 10)
+                if (frameball == 1 && framePins < 10)
                 {
                     CurPlayState = GameCurPlayState.initNextBall;
                 }
@@ -237,13 +237,13 @@ public class BowlingMain : MonoBehaviour {
 
             // Bonus columns 10 and 11 point at the tenth frame's later boxes, so bonus balls show
             // up there. Both share the tenth frame's Score text.
-            GameObject gg = PlayerScore[i].transform.Find(FrameNames[9]).gameObject;
-            Ball1[i, 10] = gg.transform.Find("Ball2").transform.GetComponent<Text>();
-            Ball2[i, 10] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
-            Ball1[i, 11] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
-            Ball2[i, 11] = gg.transform.Find("Ball3").transform.GetComponent<Text>();
-            Score[i, 10] = gg.transform.Find("Score").transform.GetComponent<Text>();
-            Score[i, 11] = gg.transform.Find("Score").transform.GetComponent<Text>();
+            GameObject tenthFrame = PlayerScore[i].transform.Find(FrameNames[9]).gameObject;
+            Ball1[i, 10] = tenthFrame.transform.Find("Ball2").transform.GetComponent<Text>();
+            Ball2[i, 10] = tenthFrame.transform.Find("Ball3").transform.GetComponent<Text>();
+            Ball1[i, 11] = tenthFrame.transform.Find("Ball3").transform.GetComponent<Text>();
+            Ball2[i, 11] = tenthFrame.transform.Find("Ball3").transform.GetComponent<Text>();
+            Score[i, 10] = tenthFrame.transform.Find("Score").transform.GetComponent<Text>();
+            Score[i, 11] = tenthFrame.transform.Find("Score").transform.GetComponent<Text>();
 
         }
 
@@ -341,20 +341,20 @@ public class BowlingMain : MonoBehaviour {
 					
 				    if ((frameScore [(i * 4)]) == 10) {
 
-					    int Score10 = 10;
+					    int strikeScore = 10;
 					    // Frames 1-9 show a strike as "x" in the second box with the first box
 					    // empty. The tenth frame puts it in the first box.
 					    if (i < 9) {
-						    Score10 += getNextTwoballsScore (i);
+						    strikeScore += getNextTwoballsScore (i);
 						    Ball2 [p,i].text = "x";
-						    Score [p,i].text = Score10.ToString ();
+						    Score [p,i].text = strikeScore.ToString ();
 						    Ball1 [p,i].text = string.Empty;
-						    frameScore [(i * 4) + 3] = Score10;
+						    frameScore [(i * 4) + 3] = strikeScore;
 					    } else if (i == 9) {
-						    Score10 += getNextTwoballsScore (i);
+						    strikeScore += getNextTwoballsScore (i);
 						    Ball1 [p,i].text = "x";
-						    Score [p,i].text = Score10.ToString ();
-						    frameScore [(i * 4) + 3] = Score10;
+						    Score [p,i].text = strikeScore.ToString ();
+						    frameScore [(i * 4) + 3] = strikeScore;
 					    } else {
 						    Ball1 [p,i].text = "x";
 					    }
@@ -371,9 +371,9 @@ public class BowlingMain : MonoBehaviour {
 						    frameScore [(i * 4) + 3] = (frameScore [(i * 4) + 1] + frameScore [(i * 4)]);
 					    } else if (frameScore [(i * 4) + 1] + frameScore [(i * 4)] == 10) {
 						    Ball2 [p,i].text = "/";
-						    int Score11 = getNextballScore (i) + 10;
-						    Score [p,i].text = Score11.ToString ();
-						    frameScore [(i * 4) + 3] = Score11;
+						    int spareScore = getNextballScore (i) + 10;
+						    Score [p,i].text = spareScore.ToString ();
+						    frameScore [(i * 4) + 3] = spareScore;
 
 					    } else if (frameScore [(i * 4) + 1] + frameScore [(i * 4)] < 10) {
 
@@ -671,8 +671,8 @@ public class BowlingMain : MonoBehaviour {
                 frameScore[(frameNumber * 4) + frameball] = pinCount;
 
                 this.Ball.SetActive(false);
-                Vector3 v3 = new Vector3(-7.5f, 0, -7);
-                this.Ball.transform.localPosition = v3;
+                Vector3 ballPosition = new Vector3(-7.5f, 0, -7);
+                this.Ball.transform.localPosition = ballPosition;
                 frameball += 1;
                 // A frame ends after two balls or a strike on the first.
                 if (frameball == 2 || pinCount == 10)
@@ -867,25 +867,25 @@ public class BowlingMain : MonoBehaviour {
         Ball.SetActive(true);
 		//Set position and power of ball
 		float pos = (LaneWidthMult * Ballposition * 10);
-		Vector3 v3 = Ball.transform.localPosition;
-		v3.x = LaneLeft.transform.localPosition.x-pos;
-		v3.y = -1.44f;
-		Ball.transform.localPosition = v3;
+		Vector3 ballPosition = Ball.transform.localPosition;
+		ballPosition.x = LaneLeft.transform.localPosition.x-pos;
+		ballPosition.y = -1.44f;
+		Ball.transform.localPosition = ballPosition;
 
 		float usepow = Ballpower;
 		// Power maps 0..1 to 0.64..1.44, so even zero power gives about 304 units of force and
 		// full power about 684.
 		usepow += 0.8f;
 		usepow *= 0.8f;
-		Vector3 v8 = new Vector3 (0, 0, -475 * (usepow));
-		Vector3 v7 = new Vector3 (0, 0, 0);
+		Vector3 force = new Vector3 (0, 0, -475 * (usepow));
+		Vector3 noMotion = new Vector3 (0, 0, 0);
 
-        Ball.transform.GetComponent<Rigidbody>().AddForce(v8);
+        Ball.transform.GetComponent<Rigidbody>().AddForce(force);
         // Velocities are cleared after AddForce. The force is applied at the next physics step, so
         // zeroing leftover motion here does not cancel it.
-        Ball.transform.GetComponent<Rigidbody>().angularVelocity = v7;
-        Ball.transform.GetComponent<Rigidbody>().velocity = v7;
-        Ball.transform.GetComponent<Rigidbody>().AddTorque(v7);
+        Ball.transform.GetComponent<Rigidbody>().angularVelocity = noMotion;
+        Ball.transform.GetComponent<Rigidbody>().velocity = noMotion;
+        Ball.transform.GetComponent<Rigidbody>().AddTorque(noMotion);
 
 		CurPlayState = GameCurPlayState.BallMoving;
 		BallReleaseTime = 0;
@@ -898,8 +898,8 @@ public class BowlingMain : MonoBehaviour {
 		
         for (int i = 0; i < Pins.Length; i++)
         {
-			BowlingPin pp = Pins [i].transform.GetComponent<BowlingPin> ();
-            pp.ResetPin();
+			BowlingPin pin = Pins [i].transform.GetComponent<BowlingPin> ();
+            pin.ResetPin();
 		}
 	}
     public int GetPinCount()
@@ -908,8 +908,8 @@ public class BowlingMain : MonoBehaviour {
 
         for (int i = 0; i < Pins.Length; i++)
         {
-            BowlingPin pp = Pins[i].transform.GetComponent<BowlingPin>();
-            if (pp.PinDown() == true)
+            BowlingPin pin = Pins[i].transform.GetComponent<BowlingPin>();
+            if (pin.PinDown() == true)
             {
                 pinsCount += 1;
             }
@@ -920,8 +920,8 @@ public class BowlingMain : MonoBehaviour {
     {
         for (int i = 0; i < Pins.Length; i++)
         {
-            BowlingPin pp = Pins[i].transform.GetComponent<BowlingPin>();
-            if (pp.CheckForPinMovement() == true)
+            BowlingPin pin = Pins[i].transform.GetComponent<BowlingPin>();
+            if (pin.CheckForPinMovement() == true)
             {
                 return true;
             }
